@@ -72,7 +72,7 @@ public static class Program
     static bool Hidden(Transform t)
     {
         for (; t != null; t = t.parent)
-            if (t.GetComponent<CanvasGroup>() is CanvasGroup g && g != null && g.alpha == 0) return true;
+            if (t.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha == 0) return true;
         return false;
     }
 
