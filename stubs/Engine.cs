@@ -193,6 +193,10 @@ namespace UnityEngine
                 foreach (var d in Walk(c.gameObject, activeOnly)) yield return d;
         }
 
+        /// <summary>A snapshot, so that the messages sent to them may change the scene.</summary>
+        static List<MonoBehaviour> Behaviours(IEnumerable<GameObject> objects)
+            => objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+
         internal static bool InScene(GameObject g)
         {
             var t = g.transform;
@@ -203,7 +207,7 @@ namespace UnityEngine
         /// <summary>Awake the first time an object is active (also for a disabled behaviour), then OnEnable.</summary>
         internal static void Activate(GameObject g)
         {
-            foreach (var b in Walk(g, true).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+            foreach (var b in Behaviours(Walk(g, true)))
             {
                 if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }
                 if (b.enabled) Send(b, "OnEnable");
@@ -223,7 +227,7 @@ namespace UnityEngine
         /// <summary>Sends a message to every behaviour on an active object, as Unity sends OnApplicationPause.</summary>
         public static void Broadcast(string message, params object[] args)
         {
-            foreach (var b in Objects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()) Send(b, message, args);
+            foreach (var b in Behaviours(Objects())) Send(b, message, args);
         }
 
         /// <summary>
@@ -234,7 +238,7 @@ namespace UnityEngine
         {
             Time.deltaTime = dt;
             time += dt;
-            var behaviours = Objects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            var behaviours = Behaviours(Objects());
             foreach (var b in behaviours)
                 if (b.enabled && !b.started && b.gameObject.activeInHierarchy && b) { b.started = true; Send(b, "Start"); }
             input?.Invoke();
