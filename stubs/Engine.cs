@@ -189,7 +189,7 @@ namespace UnityEngine
         {
             if (activeOnly && !g.activeSelf) yield break;
             yield return g;
-            foreach (var c in g.transform.children.ToList())
+            foreach (var c in g.transform.children)
                 foreach (var d in Walk(c.gameObject, activeOnly)) yield return d;
         }
 
