@@ -258,6 +258,8 @@ public class BaseMechanick : MonoBehaviour
 
     public void SetNewGame()
     {
+        // Stops the last game's timers, so that only one quest timer counts in the new game.
+        StopAllCoroutines();
         RenderSettings.skybox.SetColor("_Tint", Color.Lerp(Color.red, Color.red, 1));
         num = 0;
         // Restores per-game settings; maxsteps is not reset, so a bonus_6 increase carries into
@@ -274,11 +276,15 @@ public class BaseMechanick : MonoBehaviour
         line.fillAmount = 1;
         onsteps = maxsteps;
         opsec = opdef;
+        openAll = false;
         qtim = qdtim;
+        quest = -1;
+        comb = 1;
         // Countdown runs 5 to -2 in SetReady; -1 shows GO and below 0 enables clicks.
         secgo = 5;
         secover = 4;
         texmess.text = " ";
+        secmess = 0;
         overok = false;
         melodyover = false;
         melodystart = false;
@@ -456,8 +462,9 @@ public class BaseMechanick : MonoBehaviour
                 {
                     SetSound(12);
                     // Setting the timer to 1 makes SetQuest pick a new quest at its next tick or
-                    // the one after.
+                    // the one after; an active quest means no SetQuest runs, so one is started.
                     qtim = 1;
+                    if (quest >= 0) { StartCoroutine(SetQuest()); }
                     texmess.text = "New Quest!";
                     StartCoroutine(SetHelp());
                     Destroy(hit.transform.gameObject);
@@ -466,6 +473,7 @@ public class BaseMechanick : MonoBehaviour
                 {
                     SetSound(12);
                     qtim = 1;
+                    if (quest >= 0) { StartCoroutine(SetQuest()); }
                     texmess.text = "New Quest!";
                     StartCoroutine(SetHelp());
                     Destroy(hit.transform.gameObject);
@@ -474,6 +482,7 @@ public class BaseMechanick : MonoBehaviour
                 {
                     SetSound(12);
                     qtim = 1;
+                    if (quest >= 0) { StartCoroutine(SetQuest()); }
                     texmess.text = "New Quest!";
                     StartCoroutine(SetHelp());
                     Destroy(hit.transform.gameObject);
@@ -644,6 +653,7 @@ public class BaseMechanick : MonoBehaviour
         }
         if (!melodystart)
         {
+            source.PlayOneShot(sound[i]);
             melodystart = true;
         }
     }

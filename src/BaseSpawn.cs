@@ -32,7 +32,7 @@ public class BaseSpawn : MonoBehaviour
         // Sorting indices by random keys yields a shuffled permutation, so each spawn point is
         // used once per round.
         srnd = Enumerable.Range(0, srnd.Length).OrderBy(n => random.Next()).ToArray();
-        irnd = Enumerable.Range(0, srnd.Length).OrderBy(n => random.Next()).ToArray();
+        irnd = Enumerable.Range(0, irnd.Length).OrderBy(n => random.Next()).ToArray();
         
         baseMechanick = GameObject.Find(Camera.main.name).GetComponent<BaseMechanick>();
     }
@@ -65,7 +65,7 @@ public class BaseSpawn : MonoBehaviour
                     
                     System.Random random = new System.Random();
                     srnd = Enumerable.Range(0, srnd.Length).OrderBy(n => random.Next()).ToArray();
-                    irnd = Enumerable.Range(0, srnd.Length).OrderBy(n => random.Next()).ToArray();
+                    irnd = Enumerable.Range(0, irnd.Length).OrderBy(n => random.Next()).ToArray();
 
                     GameObject go = GameObject.Find(nameObject);
                     go.transform.position = new Vector3(0,0,0);
@@ -77,12 +77,12 @@ public class BaseSpawn : MonoBehaviour
                     count = 0;
                 }
                 
-                if(count != spawn.Length) 
+                if(count != spawn.Length && count != irnd.Length)
                 {
                     rrnd = Random.Range(-30, 30);
                     Quaternion _FXRot = Quaternion.Euler(new Vector3(1 * Time.deltaTime * 3, rrnd, rrnd));
                     // Only one pickup is created per frame, until count reaches the number of
-                    // spawn points.
+                    // spawn points or of items.
                     GameObject pickup = Instantiate(item[irnd[count]], spawn[srnd[count]].transform.position, _FXRot);
                     // Pickups are parented under the named container, so its child count tracks
                     // how many remain.

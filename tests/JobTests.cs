@@ -85,7 +85,20 @@ public class JobTests : Play
     [Fact]
     public void EmptyBoardIsRefilledAsANewArea()
     {
-        StartPlaying();
+        // With more spawn points than items, each item still takes one point, with no error logged.
+        var (stderr, errors) = (Console.Error, new StringWriter());
+        Console.SetError(errors);
+        Load("GameScene");
+        var spawner = Game.GetComponent<StartGame>().diffSpawn[0].transform;
+        for (int i = 0; i < 11; i++)
+        {
+            var point = new GameObject("Extra" + i);
+            point.transform.position = new Vector3(2 * i, -6, 0);
+            point.transform.parent = spawner;
+        }
+        Press("Play");
+        Wait(6.2);
+        Assert.Equal(10, Stones.Count(s => s.name.StartsWith("stone_")));
         var names = StoneNames.ToList();
         Click(Stones.First(s => s.name == names[0]));
         Click(Stones.First(s => s.name == names[1]));
@@ -94,6 +107,8 @@ public class JobTests : Play
         Assert.Equal(11, Stones.Count);
         Assert.Equal(2, Game.area);
         Assert.Equal(10, Game.onsteps);
+        Console.SetError(stderr);
+        Assert.Equal("", errors.ToString());
     }
 
     [Fact]
@@ -124,9 +139,19 @@ public class JobTests : Play
         Assert.InRange(Game.quest, 0, 4);
         Assert.StartsWith("Quest: ", Text("Quest"));
         Assert.EndsWith("+6S", Text("Quest"));
+        // The new-quest bonus, taken while a quest is on, draws a quest that its pair then rewards.
+        Click(Drop("bonus_7"));
+        Wait(2.1);
         Match("stone_" + Game.quest);
         Assert.Equal(8, Game.score);
         Assert.Equal(" ", Text("Quest"));
+
+        // After a tap restart one quest timer counts, and it holds while the quest is on.
+        GameObject.Find("Line").GetComponent<Image>().fillAmount = 0;
+        Click(GameObject.Find("Stones"));
+        Wait(5.1 + 12.5);
+        Assert.InRange(Game.quest, 0, 4);
+        Assert.Equal(Game.qdtim, Game.qtim);
     }
 
     [Fact]
@@ -146,6 +171,12 @@ public class JobTests : Play
         Assert.All(Stones, s => Assert.False(Shown(s)));
         Assert.DoesNotContain(Engine.Objects(), g => g.tag == "Bonus");
         Assert.NotNull(GameObject.Find("BonusEffect(Clone)"));
+
+        Click(Drop("bonus_5"));
+        Press("Menu");
+        Press("NewGame");
+        Wait(6);
+        Assert.All(Stones.Where(s => s.name.StartsWith("stone_")), s => Assert.False(Shown(s)));
     }
 
     [Fact]
@@ -170,6 +201,8 @@ public class JobTests : Play
         Assert.False(Game.gameover);
         Assert.Equal("TIME 01:20", Text("Time"));
         Assert.Equal("Ready! \n05", Text("Go"));
+        Assert.Equal("SCORE 0000000", Text("Score"));
+        Assert.Equal(" ", Text("Quest"));
     }
 
     [Fact]
@@ -183,13 +216,15 @@ public class JobTests : Play
         Assert.Equal(1, GameObject.Find("MainMenu").GetComponent<CanvasGroup>().alpha);
         Press("Menu");
         Assert.False(BaseMenuUI.callmenu);
-        Match(StoneNames.First(n => n != "stone_" + Game.quest));
+        foreach (var name in StoneNames.Where(n => n != "stone_" + Game.quest).Take(3)) Match(name);
+        Assert.Equal(2, Game.level);
 
         Press("Menu");
         Press("NewGame");
         Assert.Equal(0, Game.score);
+        Assert.Equal(" ", Text("Next"));
         Assert.Equal("TIME 01:20", Text("Time"));
-        Assert.Equal(1, BitConverter.ToInt32(File.ReadAllBytes(Path.Combine(data, "save.dat")), 8));
+        Assert.Equal(3, BitConverter.ToInt32(File.ReadAllBytes(Path.Combine(data, "save.dat")), 8));
         File.Delete(Path.Combine(data, "save.dat"));
 
         Press("Menu");

@@ -81,5 +81,12 @@ public abstract class Play : IDisposable
         foreach (var stone in Stones.Where(s => s.name == name).OrderBy(s => s == Game.selectA ? 0 : 1).ToList()) Click(stone);
     }
 
+    /// <summary>Drops the named bonus where the chest drops its own.</summary>
+    protected static GameObject Drop(string name)
+    {
+        var chest = Game.GetComponent<StartGame>().diffSpawn[0].GetComponent<BaseSpawn>().bonusActive;
+        return UnityEngine.Object.Instantiate(chest.GetComponent<ChestBones>().itemSpawn.First(b => b.name == name), new Vector3(12, 0, 0), Quaternion.identity);
+    }
+
     protected static IEnumerable<string> StoneNames => Stones.Select(s => s.name).Where(n => n.StartsWith("stone_")).Distinct().ToList();
 }
