@@ -529,18 +529,12 @@ public class BaseMechanick : MonoBehaviour
     {
         // Write order must match Load: three Int32 scores, Int32 difficulty, then a bool.
         FileStream file = File.Create(Application.persistentDataPath + "/save.dat");
-        PlayerData data = new PlayerData();
-        data.best = best;
-        data.early = early;
-        data.allscore = allscore;
-        data.difficulty = StaticBase.difficulty;
-        data.diffswith = StaticBase.diffswith;
         BinaryWriter writer = new BinaryWriter(file);
-        writer.Write(data.best);
-        writer.Write(data.early);
-        writer.Write(data.allscore);
-        writer.Write(data.difficulty);
-        writer.Write(data.diffswith);
+        writer.Write(best);
+        writer.Write(early);
+        writer.Write(allscore);
+        writer.Write(StaticBase.difficulty);
+        writer.Write(StaticBase.diffswith);
         writer.Close();
     }
     public void Load()

@@ -80,21 +80,14 @@ public class BaseTime : MonoBehaviour
         // Field order written here must match the read order in Load exactly: bool, int, then
         // three Int64 DateTimes, then Int64 ticks.
         FileStream file = File.Create(Application.persistentDataPath + "/time.dat");
-        TimeData data = new TimeData();
-        data.detectStart = detectStart;
-        data.coin = coin;
-        data.start = start;
-        data.centr = centr;
-        data.end = end;
-        data.current = current;
         BinaryWriter writer = new BinaryWriter(file);
-        writer.Write(data.detectStart);
-        writer.Write(data.coin);
+        writer.Write(detectStart);
+        writer.Write(coin);
         // ToBinary keeps the DateTime Kind, so UtcNow values come back as UTC from FromBinary.
-        writer.Write(data.start.ToBinary());
-        writer.Write(data.centr.ToBinary());
-        writer.Write(data.end.ToBinary());
-        writer.Write(data.current.Ticks);
+        writer.Write(start.ToBinary());
+        writer.Write(centr.ToBinary());
+        writer.Write(end.ToBinary());
+        writer.Write(current.Ticks);
         writer.Close();
     }
     void Load()
